@@ -75,9 +75,7 @@ public class GameLogic : MonoBehaviour {
         casualHighScore = PlayerPrefs.GetInt("CasualHighScore");
         randomizeHighScore = PlayerPrefs.GetInt("RandomizeHighScore");
 
-        // With no saved Volume, GetFloat returns 0, so audio stays silent until the options slider
-        // stores a value.
-        audioSource2.volume = PlayerPrefs.GetFloat("Volume");
+        audioSource2.volume = PlayerPrefs.GetFloat("Volume", 1);
 
         sequence = new int[50];
         gameover = false;

@@ -36,7 +36,7 @@ public class MenuScript : MonoBehaviour {
             audioSource = cameraObject.GetComponent<AudioSource>();
         }
 
-        audioSource.volume = PlayerPrefs.GetFloat("Volume");
+        audioSource.volume = PlayerPrefs.GetFloat("Volume", 1);
     }
 
     void Update()

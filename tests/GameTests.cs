@@ -204,4 +204,12 @@ public class GameTests
         Load(2);
         Assert.Equal("HISCORE\n6", Shown("HighScore"));
     }
+
+    [Fact]
+    public void WithNoStoredVolumeTheFirstSoundsPlayAtFullVolume()
+    {
+        Load(0);
+        Assert.Contains("Sound press at volume 1\n", Type("Play"));
+        Assert.Matches("Sound (green|red|blue|yellow) at volume 1\n", Type("Casual"));
+    }
 }
