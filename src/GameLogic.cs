@@ -257,6 +257,8 @@ public class GameLogic : MonoBehaviour {
 
         if (sequencesPlayedPlayer == sequenceLength)
         {
+            // Taps are ignored again until the next sequence has been shown.
+            canClick = false;
             yield return new WaitForSeconds(0.3f);
             audioSource2.PlayOneShot(sequenceCompleteSound);
 

@@ -186,7 +186,9 @@ public class GameTests
     public void TapsAreIgnoredWhileTheSequencePlays()
     {
         Load(1);
-        Program.Handle(ColourButton(Sequence(Type("Casual"))[0]));
+        string first = ColourButton(Sequence(Type("Casual"))[0]);
+        Program.Handle(first);
+        Program.Handle(first);
         log.GetStringBuilder().Clear();
         List<int> shown;
         while ((shown = Sequence(log.ToString())).Count == 0)
