@@ -14,8 +14,8 @@ public class GameLogic : MonoBehaviour {
     public Texture2D shareTexture;
 
     /// <summary>
-    /// Colour ids 1 to 4 map to green, red, blue and yellow. The array is fixed at 50, so
-    /// sequenceLength must stay at or below 50.
+    /// Colour ids 1 to 4 map to green, red, blue and yellow. The array starts at 50 and
+    /// GenerateNextSequence grows it when sequenceLength passes its length.
     /// </summary>
     int[] sequence;
 
@@ -292,6 +292,8 @@ public class GameLogic : MonoBehaviour {
 
         sequencesPlayedCom = 0;
         sequencesPlayedPlayer = 0;
+
+        if (sequenceLength > sequence.Length) System.Array.Resize(ref sequence, sequenceLength);
 
         if (gameMode == "casual")
         {

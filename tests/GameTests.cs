@@ -98,7 +98,7 @@ public class GameTests
     {
         Load(1);
         List<int> sequence = Sequence(Type("Casual"));
-        for (int round = 1; round <= 3; round++)
+        for (int round = 1; round <= 50; round++)
         {
             Assert.Equal(round, sequence.Count);
             List<int> next = Sequence(Repeat(sequence));
