@@ -93,7 +93,7 @@ public class GameLogic : MonoBehaviour {
         int width = Screen.width;
         int height = Screen.height;
         Texture2D tex = new Texture2D(width, height, TextureFormat.RGB24, false);
-        tex.ReadPixels(new Rect(0f, 0f, (float)width, (float)height), 0, 0);
+        tex.ReadPixels(new Rect(0f, 0f, width, height), 0, 0);
         tex.Apply();
 
         AndroidSocialGate.StartShareIntent("Brarovia game Share", "This is my Hiscores in Max Colour Sequence Game in google play: https://play.google.com/store/apps/details?id=com.brarovia.maxcoloursequencegame&hl=en", tex, "");
