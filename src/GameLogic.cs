@@ -144,28 +144,28 @@ public class GameLogic : MonoBehaviour {
     /// Ids 1 to 4 find buttons by scene object name, so those names must match the scene. Other ids
     /// change nothing.
     /// </summary>
-    void MudaStatusBotao(int i, bool estatus)
+    void MudaStatusBotao(int id, bool estatus)
     {
         GameObject selectedButton = null;
 
-        if (i == 1)
+        if (id == 1)
         {
             selectedButton = GameObject.Find("Button_Green");
         }
-        if (i == 2)
+        if (id == 2)
         {
             selectedButton = GameObject.Find("Button_Red");
         }
-        if (i == 3)
+        if (id == 3)
         {
             selectedButton = GameObject.Find("Button_Blue");
         }
-        if (i == 4)
+        if (id == 4)
         {
             selectedButton = GameObject.Find("Button_Yellow");
         }
 
-        if (i >= 1 && i <= 4)
+        if (id >= 1 && id <= 4)
         {
             selectedButton.GetComponent<Button>().interactable = estatus;
         }
@@ -270,9 +270,9 @@ public class GameLogic : MonoBehaviour {
         }
     }
 
-    IEnumerator CanClickButton(bool i)
+    IEnumerator CanClickButton(bool clickable)
     {
-        canClick = i;
+        canClick = clickable;
 
         yield return new WaitForSeconds(0.1f);
     }
@@ -297,11 +297,11 @@ public class GameLogic : MonoBehaviour {
 
         if (gameMode == "casual")
         {
-            int tmpsequenceLength = sequenceLength - 1;
+            int newStepIndex = sequenceLength - 1;
             // Keeps the index at 0 if sequenceLength is ever 0.
-            if (tmpsequenceLength < 0) tmpsequenceLength = 0;
+            if (newStepIndex < 0) newStepIndex = 0;
 
-            sequence[tmpsequenceLength] = Random.Range(1, 5);
+            sequence[newStepIndex] = Random.Range(1, 5);
             yield return new WaitForSeconds(1.0f);
             StartCoroutine(PlaySequence());
         }
